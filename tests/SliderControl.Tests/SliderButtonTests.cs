@@ -228,7 +228,7 @@ namespace SliderControl.Tests
             Assert.Equal("TimerMove:25000 TimerMove:25000", Events());
 
             Raise(slider.Controls[0], "OnMouseUp", Mouse(MouseButtons.Left, 55, 5));
-            Events();
+            _events.Clear();
             Assert.False(PumpUntil(() => _events.Count > 0));
         }
 
