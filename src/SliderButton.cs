@@ -505,8 +505,8 @@ namespace SliderControl
 
         public void SetProperty(PropertySetSlider property, object objParameter) {
             if (property == PropertySetSlider.AnimationImageUE) {
-                // Stored as the blink frame. It must be set before AnimateTimer = true, or the
-                // animation stays off.
+                // Stored as the blink frame, like a fourth image given to Initialize. One must be
+                // set before AnimateTimer = true, or the animation stays off.
                 _image4 = (Image)objParameter;
             }
         }
@@ -637,8 +637,7 @@ namespace SliderControl
         }
 
         void Initialize(Image[] bmpMain) {
-            // Only the first three images are stored here. The blink image comes only through
-            // SetProperty(AnimationImageUE).
+            // A null fourth image keeps the blink image set through SetProperty(AnimationImageUE).
             if (bmpMain.Length != 4) {
                 return;
             }
@@ -650,6 +649,7 @@ namespace SliderControl
             _image1 = bmpMain[0];
             _image2 = bmpMain[1];
             _image3 = bmpMain[2];
+            _image4 = bmpMain[3] ?? _image4;
             SetImage(_image1);
             _controlButton.Size = new Size(bmpWidth, bmpHeight);
 
@@ -754,7 +754,7 @@ namespace SliderControl
                 return;
             }
             if (_timerMove == null) {
-                _timerMove = new System.Windows.Forms.Timer();
+                _timerMove = new System.Windows.Forms.Timer(components);
                 _timerMove.Interval = 400;
                 _timerMove.Tick += new EventHandler(TimerMove_Tick);
             }
@@ -784,7 +784,7 @@ namespace SliderControl
                 return;
             }
             if (_timerAnimation == null) {
-                _timerAnimation = new Timer();
+                _timerAnimation = new Timer(components);
                 _timerAnimation.Interval = 600;
                 _timerAnimation.Tick += new EventHandler(AnimationSliderButton_Click);
 

@@ -230,6 +230,12 @@ namespace SliderControl.Tests
             Raise(slider.Controls[0], "OnMouseUp", Mouse(MouseButtons.Left, 55, 5));
             _events.Clear();
             Assert.False(PumpUntil(() => _events.Count > 0));
+
+            // Disposing the control while the thumb is held stops the timer too.
+            Drag(slider, 55, 5);
+            slider.Dispose();
+            _events.Clear();
+            Assert.False(PumpUntil(() => _events.Count > 0));
         }
 
         [Fact]
@@ -248,6 +254,16 @@ namespace SliderControl.Tests
 
             slider.AnimateTimer = false;
             Assert.Same(_normal, thumb.Image);
+
+            // A blink image given to Initialize counts too; disposing the control stops the blink.
+            SliderButton given = new SliderButton();
+            PictureBox givenThumb = (PictureBox)given.Controls[0];
+            given.Initialize(TypeSlider.Horizontal, 0, 0, 200, 200, _normal, _hover, _pressed, blink);
+            given.AnimateTimer = true;
+            Assert.True(PumpUntil(() => givenThumb.Image == blink));
+            given.Dispose();
+            Image shown = givenThumb.Image;
+            Assert.False(PumpUntil(() => givenThumb.Image != shown));
         }
         #endregion
 
