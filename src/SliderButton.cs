@@ -366,8 +366,8 @@ namespace SliderControl
             if (!IsInitialized()) {
                 _Type = type;
                 SetProperty(PropertySetSlider.Location, locationX, locationY);
-                SetProperty(PropertySetSlider.Size, _Type == TypeSlider.Horizontal ? (int)width + image1.Width : image1.Width, _Type == TypeSlider.Horizontal ? image1.Height : (int)height + image1.Height);
-                SetProperty(_Type == TypeSlider.Horizontal ? PropertySetSlider.XLimits : PropertySetSlider.YLimits, 0, _Type == TypeSlider.Horizontal ? (int)width : (int)height);
+                SetProperty(PropertySetSlider.Size, _Type == TypeSlider.Horizontal ? width + image1.Width : image1.Width, _Type == TypeSlider.Horizontal ? image1.Height : height + image1.Height);
+                SetProperty(_Type == TypeSlider.Horizontal ? PropertySetSlider.XLimits : PropertySetSlider.YLimits, 0, _Type == TypeSlider.Horizontal ? width : height);
                 SetProperty(PropertySetSlider.Visible);
                 this.Visible = true;
                 SetProperty(PropertySetSlider.Transparent);
@@ -631,8 +631,8 @@ namespace SliderControl
         void DrawControlButton(Graphics g) {
             // Drawn at the committed location plus the drag offset, so the thumb follows the mouse
             // before MouseUp commits it.
-            Rectangle destRect = new Rectangle(_sliderLocation.X + _deltaX, _sliderLocation.Y + _deltaY, (int)_controlButton.Width, (int)_controlButton.Height);
-            Rectangle sourceRect = new Rectangle(0, 0, (int)_controlButton.Width, (int)_controlButton.Height);
+            Rectangle destRect = new Rectangle(_sliderLocation.X + _deltaX, _sliderLocation.Y + _deltaY, _controlButton.Width, _controlButton.Height);
+            Rectangle sourceRect = new Rectangle(0, 0, _controlButton.Width, _controlButton.Height);
             g.DrawImage(_controlButton.Image, destRect, sourceRect, GraphicsUnit.Pixel);
         }
 
@@ -656,7 +656,7 @@ namespace SliderControl
         }
 
         /// <summary>
-        /// Hides Object.GetType within this class. IsInitialized relies on None being value 0.
+        /// Hides Object.GetType within this class.
         /// </summary>
         TypeSlider GetType() {
             return _Type;
@@ -667,7 +667,7 @@ namespace SliderControl
         }
 
         bool IsInitialized() {
-            return (int)GetType() != 0;
+            return GetType() != TypeSlider.None;
         }
         
         void SetImage(Image animatedImage) {
