@@ -114,7 +114,7 @@ namespace SliderControl
 
         #region EventHandlerOfComponents
 
-        private void AnimationSliderButton_Click(object sender, EventArgs e) {
+        private void TimerAnimation_Tick(object sender, EventArgs e) {
             if (!AnimateTimer) {
                 return;
             }
@@ -179,7 +179,7 @@ namespace SliderControl
                 if (_isSliderMoving) {
                     // Clamps and moves the PictureBox to location plus delta first. The deltas are
                     // zeroed afterwards, so the reported position equals the committed location.
-                    GetNewPosition();
+                    CommitNewPosition();
                     _deltaX = 0;
                     _deltaY = 0;
 
@@ -208,13 +208,13 @@ namespace SliderControl
 
                         _deltaX = e.X - _mouseDownLocation.X;
 
-                        // Inside the limits the raw delta is kept. Outside them GetDeltaX clamps
+                        // Inside the limits the raw delta is kept. Outside them ClampDeltaX clamps
                         // it to the nearest limit, so a drag past the end pins at 0 or 100000.
                         if ((_controlButton.Location.X + _deltaX >= _xLow) && (_controlButton.Location.X + _deltaX <= _xHigh)) {
                             OnMyEvent(new MyEventArgs(EventTypeSlider.MouseMoved, GetPropertyLong(PropertyGetSlider.SliderCurrentPositionX)));
                         }
                         else {
-                            GetDeltaX();
+                            ClampDeltaX();
                             OnMyEvent(new MyEventArgs(EventTypeSlider.MouseMoved, GetPropertyLong(PropertyGetSlider.SliderCurrentPositionX)));
                         }
                         Invalidate();
@@ -223,13 +223,13 @@ namespace SliderControl
                         _deltaY = e.Y - _mouseDownLocation.Y;
 
                         // Unlike the horizontal test, these bounds are strict. Reaching exactly
-                        // _yLow or _yHigh goes through GetDeltaY, which leaves the delta unchanged
+                        // _yLow or _yHigh goes through ClampDeltaY, which leaves the delta unchanged
                         // there.
                         if ((_controlButton.Location.Y + _deltaY > _yLow) && (_controlButton.Location.Y + _deltaY < _yHigh)) {
                             OnMyEvent(new MyEventArgs(EventTypeSlider.MouseMoved, GetPropertyLong(PropertyGetSlider.SliderCurrentPositionY)));
                         }
                         else {
-                            GetDeltaY();
+                            ClampDeltaY();
                             OnMyEvent(new MyEventArgs(EventTypeSlider.MouseMoved, GetPropertyLong(PropertyGetSlider.SliderCurrentPositionY)));
                         }
                         Invalidate();
@@ -265,7 +265,7 @@ namespace SliderControl
 
         #region EventsDisclosure
 
-        void ControlButton_DoubleClick(object sender, EventArgs e) {
+        void UserControl_DoubleClick(object sender, EventArgs e) {
             OnMyEvent(new MyEventArgs(EventTypeSlider.SliderMovingAreaDoubleClick));
         }
 
@@ -373,9 +373,9 @@ namespace SliderControl
                 SetProperty(PropertySetSlider.Transparent);
             }
 
-            Image[] _image ={ image1, image2, image3, image4 };
+            Image[] images ={ image1, image2, image3, image4 };
 
-            Initialize(_image);
+            Initialize(images);
         }
 
         public string Tooltip {
@@ -616,7 +616,7 @@ namespace SliderControl
 
             this.MouseDown += new MouseEventHandler(UserControl_MouseDown);
             this.MouseUp += new MouseEventHandler(UserControl_MouseUp);
-            this.DoubleClick += new EventHandler(ControlButton_DoubleClick);
+            this.DoubleClick += new EventHandler(UserControl_DoubleClick);
             _actionEnabled = true;
             this.Paint += new PaintEventHandler(SliderButton_Paint);
             _image4 = null;
@@ -655,10 +655,7 @@ namespace SliderControl
 
         }
 
-        /// <summary>
-        /// Hides Object.GetType within this class.
-        /// </summary>
-        TypeSlider GetType() {
+        TypeSlider GetSliderType() {
             return _Type;
         }
 
@@ -667,7 +664,7 @@ namespace SliderControl
         }
 
         bool IsInitialized() {
-            return GetType() != TypeSlider.None;
+            return GetSliderType() != TypeSlider.None;
         }
         
         void SetImage(Image animatedImage) {
@@ -685,7 +682,7 @@ namespace SliderControl
             }
         }
 
-        void GetNewPosition() {
+        void CommitNewPosition() {
             int newX;
 
             if (_Type == TypeSlider.Horizontal) {
@@ -720,7 +717,7 @@ namespace SliderControl
             _controlButton.Visible = true;
         }
 
-        void GetDeltaX() {
+        void ClampDeltaX() {
             int newX = _controlButton.Location.X + _deltaX;
 
             if (newX < _xLow) {
@@ -731,7 +728,7 @@ namespace SliderControl
             }
         }
 
-        void GetDeltaY() {
+        void ClampDeltaY() {
             int newY = _controlButton.Location.Y + _deltaY;
 
             if (newY < _yLow) {
@@ -786,7 +783,7 @@ namespace SliderControl
             if (_timerAnimation == null) {
                 _timerAnimation = new Timer(components);
                 _timerAnimation.Interval = 600;
-                _timerAnimation.Tick += new EventHandler(AnimationSliderButton_Click);
+                _timerAnimation.Tick += new EventHandler(TimerAnimation_Tick);
 
                 // Each new timer starts on the blink frame at its first tick.
                 animationFrame = false;

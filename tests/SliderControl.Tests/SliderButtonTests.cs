@@ -113,7 +113,7 @@ namespace SliderControl.Tests
             Raise(horizontal.Controls[0], "OnMouseUp", Mouse(MouseButtons.Left, 300, 5));
             Assert.Equal("MouseEnter:0 MouseDown:0 MouseMoved:0 MouseMoved:100000 MouseUp:100000", Events());
 
-            // Exactly at the vertical limit the strict bound sends the move through GetDeltaY.
+            // Exactly at the vertical limit the strict bound sends the move through ClampDeltaY.
             SliderButton vertical = Place(TypeSlider.Vertical);
             Drag(vertical, 5, 205);
             Raise(vertical.Controls[0], "OnMouseUp", Mouse(MouseButtons.Left, 5, 205));
